@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AICharacterControl : MonoBehaviour {
+
+    public bool activateFightMode;
+}

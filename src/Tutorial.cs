@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Tutorial : MonoBehaviour {
+
+    public static int currentTutorialPart;
+}
