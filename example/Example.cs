@@ -13,7 +13,7 @@ public static class Example {
     static AudioSource Sound;
 
     // Lays out the level, then sends Awake and Start to every script.
-    static void Level(int buildIndex) {
+    public static void Level(int buildIndex) {
         UnityEngine.SceneManagement.SceneManager.LoadScene(buildIndex);
         GameObject gameManager = new GameObject("GameManager");
         gameManager.AddComponent<TotalEnemies>();
