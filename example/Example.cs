@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static System.Console;
 
-// Does the engine's part: lays out a level in code, sends the engine's messages, runs frames, and prints what
-// each job of EnemyControls1 did, each on a fresh level.
+// Does the engine's part: lays out a level, sends its messages, runs frames and prints what each job did.
 public static class Example {
 
     static EnemyControls1 Enemy;

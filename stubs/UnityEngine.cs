@@ -10,7 +10,7 @@ public class Object {
     public string name;
 
     public static GameObject Instantiate(GameObject original) {
-        GameObject copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
+        GameObject copy = new GameObject(original.name + "(Clone)");
         foreach (Component component in original.components.Skip(1)) {
             Component clone = (Component)component.MemberwiseClone();
             clone.gameObject = copy;

@@ -23,7 +23,6 @@ public class EnemyControls1Tests {
         Assert.Contains("False False 0; True True 0; False False 0; leaving in fight mode, locked True", Printed);
     }
 
-    // Through each branch of ClampAngle, from a fresh enemy.
     [Fact]
     public void TurnsBodySpineAndShootPosToThePlayerUntilItIsFarAboveOrBelow() {
         Assert.Contains(@"
