@@ -80,8 +80,8 @@ public static class Example {
 
     public static void Main() {
         Level(0);
-        Write("1. Spotting (locked, sees, timer on), the player entering 12 m off, 5 m off, then leaving:");
-        foreach ((float z, string message) in new[] { (12f, "OnTriggerEnter"), (5f, "OnTriggerEnter"), (5f, "OnTriggerExit") }) {
+        Write("1. Spotting (locked, sees, timer on), the player entering 12 m off, leaving, entering 5 m off, leaving:");
+        foreach ((float z, string message) in new[] { (12f, "OnTriggerEnter"), (12f, "OnTriggerExit"), (5f, "OnTriggerEnter"), (5f, "OnTriggerExit") }) {
             Player.transform.position = new Vector3(0, 1, z);
             Send(message, Player);
             Write($" {EnemyAnimator.GetBool("isLocked")} {Enemy.playerInSight} {Enemy.isTimerOn};");

@@ -310,7 +310,9 @@ public class EnemyControls1 : MonoBehaviour {
 
             playerInSight = false;
             isTimerOn = false;
-            LockPlayer();
+            if (isLocked) {
+                LockPlayer();
+            }
         }
     }
 

@@ -15,7 +15,7 @@ public class EnemyControls1Tests {
 
     [Fact]
     public void SpotsThePlayerOnlyWithinDetectionSightAndClearsWhenItLeaves() {
-        Assert.Contains("leaving: False False False; True True True; False False False;", Printed);
+        Assert.Contains("leaving: False False False; False False False; True True True; False False False;", Printed);
     }
 
     [Fact]
