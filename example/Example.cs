@@ -111,8 +111,9 @@ public static class Example {
         }
 
         Level(0);
+        Frames(1);
         Send("OnTriggerEnter", Player);
-        WriteLine("4. Shooting (time, sound, Shoot, the arrow's place and force):");
+        WriteLine("4. Shooting, from a frame after Start (time, sound, Shoot, the arrow's place and force):");
         for (int frame = 1; frame < 200; frame++) {
             int shots = Sound.playedClips.Count;
             Frames(1);

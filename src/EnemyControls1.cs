@@ -125,10 +125,10 @@ public class EnemyControls1 : MonoBehaviour {
         }
 
         // The timer advances at 0.7 per second, so the default maxShootTime of 2 gives about 2.9
-        // seconds between shots; once it passes the limit, or the timer is off, it resets to 0.
+        // seconds between shots; past the limit it waits for Shoot, else an off timer resets to 0.
         if (isTimerOn && timer <= maxShootTime) {
             timer += 0.7f * Time.deltaTime;
-        } else {
+        } else if (timer <= maxShootTime) {
             timer = 0;
             isTimerOn = false;
         }
