@@ -199,9 +199,7 @@ public class Animator : Component {
     public int GetInteger(string name) => parameters.GetValueOrDefault(name);
     public void Play(string stateName) => playedState = stateName;
 
-    public Transform GetBoneTransform(HumanBodyBones humanBoneId) => Bone(transform, humanBoneId.ToString());
-
-    private static Transform Bone(Transform t, string name) => t.children.Select(c => c.gameObject.name == name ? c : Bone(c, name)).FirstOrDefault(b => b != null);
+    public Transform GetBoneTransform(HumanBodyBones humanBoneId) => transform.children.Find(c => c.gameObject.name == humanBoneId.ToString());
 }
 
 public class AudioClip : Object {
