@@ -11,7 +11,7 @@ public static class Example {
     static BoxCollider Player, Obstacle;
     static AudioSource Sound;
 
-    // Lays out the level, then sends Awake and Start to every script.
+    // Lays out the level, then sends Awake and Start.
     public static void Level(int buildIndex) {
         UnityEngine.SceneManagement.SceneManager.LoadScene(buildIndex);
         GameObject gameManager = new GameObject("GameManager");
@@ -98,7 +98,9 @@ public static class Example {
         }
         Enemy.GetComponent<AICharacterControl>().activateFightMode = true;
         Send("OnTriggerExit", Player);
-        WriteLine($" leaving in fight mode, locked {Enemy.isLocked}");
+        Write($" leaving in fight mode, locked {Enemy.isLocked}");
+        Send("OnTriggerEnter", Player);
+        WriteLine($", back {Enemy.isLocked}");
 
         WriteLine("3. Aiming (locked, body, spine and shootPos angles), the player a little up, far above, far below:");
         foreach (Vector3 place in new[] { new Vector3(4, 2, 3), new Vector3(0, 7, 5), new Vector3(0, -5, 5) }) {

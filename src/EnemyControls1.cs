@@ -267,7 +267,9 @@ public class EnemyControls1 : MonoBehaviour {
                 if (distanceFromPlayer <= detectionSight) {
                     playerInSight = true;
                     isTimerOn = true;
-                    LockPlayer();
+                    if (!isLocked) {
+                        LockPlayer();
+                    }
                 }
             }
 

@@ -20,7 +20,7 @@ public class EnemyControls1Tests {
 
     [Fact]
     public void AnObstacleOnTheRayHidesThePlayerAndStopsTheTimerUntilItMovesOffAndFightModeKeepsTheLock() {
-        Assert.Contains("False False 0; True True 0; False False 0; leaving in fight mode, locked True", Printed);
+        Assert.Contains("False False 0; True True 0; False False 0; leaving in fight mode, locked True, back True", Printed);
     }
 
     [Fact]
