@@ -130,7 +130,6 @@ public class EnemyControls1 : MonoBehaviour {
             timer += 0.7f * Time.deltaTime;
         } else if (timer <= maxShootTime) {
             timer = 0;
-            isTimerOn = false;
         }
 
     }
