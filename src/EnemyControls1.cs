@@ -55,7 +55,7 @@ public class EnemyControls1 : MonoBehaviour {
         fightAnimNo = 0;
         // Starting above maxShootTime lets the first shot fire as soon as the enemy is locked and
         // the player is in sight.
-        timer = (maxShootTime + 1);
+        timer = maxShootTime + 1;
 
         isDead = playerInSight = isTimerOn = false;
 
@@ -71,7 +71,7 @@ public class EnemyControls1 : MonoBehaviour {
         #region detectionCode
         // Only runs outside fight mode; isInMid tracks that an obstacle came between the enemy and
         // the player, so sight is regained only after an obstacle hit followed by a player hit.
-        if (Physics.Raycast(shootPos.position, fwd, out hit, 22.07f, (int)layerMask) && !GetComponent<AICharacterControl>().activateFightMode) {
+        if (Physics.Raycast(shootPos.position, fwd, out hit, 22.07f, layerMask) && !GetComponent<AICharacterControl>().activateFightMode) {
 
             if (playerInSight) {
                 if (hit.transform.tag.Equals("Object") && !isInMid) {
