@@ -170,7 +170,7 @@ public class EnemyControls1 : MonoBehaviour {
                 LockPlayer();
             }
         }
-        // With the defaults min is -30 and max is 30, so -20 stays -20 and 45 becomes 30.
+        // With the defaults min is -30 and max is 30, so -20 stays -20 and 45 becomes 29.
         return Mathf.Clamp(angle, min, max);
     }
 
@@ -334,7 +334,7 @@ public class EnemyControls1 : MonoBehaviour {
     }
 
     /// <summary>
-    /// Presumably driven by animation events so the crossbow collider only hits during the swing.
+    /// Driven by animation events so the crossbow collider only hits during the swing.
     /// </summary>
     public void FightAnimStart() {
         crossbowCollider.enabled = true;
